@@ -212,39 +212,39 @@ public class PlayerController : MonoBehaviour
             case ItemType.Bird:
                 break;
             case ItemType.Rhino:
-                if (Modules.levelRhino >= 2)
-                {
-                    counterWEnemy = 1;
-                    counterWObstacle = -1;
-                }
-                else if (Modules.levelRhino >= 5)
+                if (Modules.levelRhino >= 5)
                 {
                     counterWEnemy = 2;
                     counterWObstacle = -1;
                 }
+                else if (Modules.levelRhino >= 2)
+                {
+                    counterWEnemy = 1;
+                    counterWObstacle = -1;
+                }
                 break;
             case ItemType.FlyingCarpet:
-                if (Modules.levelCarpet >= 2)
-                {
-                    counterWEnemy = 0;
-                    counterWObstacle = 1;
-                }
-                else if (Modules.levelCarpet >= 5)
+                if (Modules.levelCarpet >= 5)
                 {
                     counterWEnemy = 0.5f;
                     counterWObstacle = 0.5f;
+                }
+                else if (Modules.levelCarpet >= 2)
+                {
+                    counterWEnemy = 0;
+                    counterWObstacle = 1;
                 }
                 break;
             case ItemType.Skateboard:
-                if (Modules.levelSkateboard >= 2)
-                {
-                    counterWEnemy = 0;
-                    counterWObstacle = 1;
-                }
-                else if (Modules.levelSkateboard >= 5)
+                if (Modules.levelSkateboard >= 5)
                 {
                     counterWEnemy = 0.5f;
                     counterWObstacle = 0.5f;
+                }
+                else if (Modules.levelSkateboard >= 2)
+                {
+                    counterWEnemy = 0;
+                    counterWObstacle = 1;
                 }
                 break;
         }
@@ -1138,7 +1138,10 @@ public class PlayerController : MonoBehaviour
         }
         if (!isOverride)
         {
-            Jump(jumpSpeed);
+            if (isForced)
+            {
+                Jump(jumpSpeed);
+            }
             SoundsInGame.Instance.ChangeSound(false);
         }
         pagePlay.UpdateTimer(0, ItemType.None);
