@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,16 @@ public abstract class SceneTest
 		{
 			Engine.Step(1f / 60);
 		}
+	}
+
+	protected static void Frame()
+	{
+		Engine.Step(1f / 60);
+	}
+
+	protected int Count(string line)
+	{
+		return Regex.Matches(log.ToString(), Regex.Escape(line)).Count;
 	}
 
 	/// <summary>
