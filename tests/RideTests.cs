@@ -126,26 +126,25 @@ public class RideTests : SceneTest
 		Assert.True(stone.wasEnable);
 	}
 
-	[Fact]
-	public void BoardSpendsItsHitThenEndsWithAJump()
+	[Theory]
+	[InlineData(2, PlayerStates.Jump)]
+	[InlineData(0, PlayerStates.Run)]
+	public void BoardSpendsItsHitsThenEndsWithAJumpOnlyIfItHadOne(int level, PlayerStates after)
 	{
-		Modules.levelSkateboard = 2;
+		Modules.levelSkateboard = level;
 		StartRun();
 		player.ChangeToSkateboard();
 		var rock = MakeObstacle(ObstacleType.Rock);
 		player.skateboard.SendMessage("OnTriggerEnter2D", rock.GetComponent<Collider2D>());
 		Assert.False(rock.gameObject.activeSelf);
 		Assert.False(player.usingSkateboard);
-		Assert.Equal(PlayerStates.Jump, player.playerStates);
+		Assert.Equal(after, player.playerStates);
 	}
 
 	[Fact]
-	public void RideWithNoHitsLeftEndsWithoutAJump()
+	public void RhinoWithNoHitsLeftEndsWithoutAJump()
 	{
 		StartRun();
-		player.ChangeToSkateboard();
-		player.skateboard.SendMessage("OnTriggerEnter2D", MakeObstacle(ObstacleType.Rock).GetComponent<Collider2D>());
-		Assert.False(player.usingSkateboard);
 		player.ChangeToRhino();
 		var wave = MakeEnemy(EnemyType.Wave);
 		player.Rhino.SendMessage("OnTriggerEnter2D", wave.GetComponent<Collider2D>());

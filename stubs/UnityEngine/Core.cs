@@ -127,7 +127,7 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
@@ -267,7 +267,7 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
+		internal static float realtimeSinceStartup;
 		public static float timeScale = 1;
 	}
 

@@ -62,12 +62,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public int width, height;
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) { }
 	}
 }
