@@ -25,6 +25,7 @@ public class AdsTests : SceneTest
 		Modules.removeAds = true;
 		Frame();
 		ads.showBannerAd();
+		ads.RequestNativeAd();
 		Modules.removeAds = false;
 		Application.internetReachability = NetworkReachability.NotReachable;
 		ads.showBannerAd();

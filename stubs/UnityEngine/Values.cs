@@ -43,10 +43,7 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 	}
 
-	public struct Color
-	{
-		public float r, g, b, a;
-	}
+	public struct Color { }
 
 	public static class Random
 	{
@@ -79,7 +76,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
