@@ -965,10 +965,14 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// A spare lucky charm absorbs the death and gives a short protection window with no shield
-    /// graphic. A wave hit also forces surfing.
+    /// graphic. A wave hit also forces surfing. No death comes while protected.
     /// </summary>
     public void Dead(string type = "")
     {
+        if (usingProtect)
+        {
+            return;
+        }
         if (Modules.luckyCharm)
         {
             if (totalLuckyCharm > 0)
@@ -1589,8 +1593,8 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
-        // Stay re-runs the enter logic each frame, so a player still inside a Dead or EndGame
-        // trigger after being revived hits it again.
+        // Stay re-runs the enter logic each frame, so a player still inside a Dead trigger dies
+        // once no protection is left.
         OnTriggerEnter2D(collider);
     }
 

@@ -24,8 +24,8 @@ public class Sparepart : MonoBehaviour
 					// from any side.
 					if (GroundController.DetectSide(collision) == Direction.RIGHT || enemy != null)
 					{
-						// A rolling stone draws on the obstacle counter, not the enemy counter.
-						if (enemy != null && enemy.enemyType == EnemyType.RollingStone && enemy.wasEnable == false)
+						// Obstacles and rolling stones draw on the obstacle counter, not the enemy counter.
+						if (obstacle != null || (enemy != null && enemy.enemyType == EnemyType.RollingStone && enemy.wasEnable == false))
 						{
 							// While counter hits remain, the target is thrown and one hit is used;
 							// the skateboard is dropped with true only once the count reaches 0.
@@ -49,8 +49,8 @@ public class Sparepart : MonoBehaviour
 							else
 							{
 								// Out of hits, a WoodBox is still thrown but does not cancel the
-								// skateboard.
-								if (obstacle != null && obstacle.obstacleType != ObstacleType.WoodBox)
+								// skateboard; anything else cancels it.
+								if (obstacle == null || obstacle.obstacleType != ObstacleType.WoodBox)
 									PlayerController.Instance.CancelSkateboard(false);
 								if (obstacle != null)
 								{
@@ -80,7 +80,7 @@ public class Sparepart : MonoBehaviour
 								enemy.PlayerThowHandle();
 							}
 						}
-						else
+						else if (enemy == null)
 						{
 							// Ground contact from the right with no enemy involved ends the
 							// skateboard with true.

@@ -33,7 +33,9 @@ public class DeathTests : SceneTest
 		Assert.Equal(PlayerStates.Surf, player.playerStates);
 		Assert.True(player.usingProtect);
 		Assert.False(player.protect.transform.GetChild(0).gameObject.activeSelf);
-		Step(2);
+		player.gameObject.SendMessage("OnTriggerStay2D", Thing("Dead").GetComponent<Collider2D>());
+		Assert.Equal(PlayerStates.Surf, player.playerStates);
+		Step(2.6f);
 		player.Dead();
 		Assert.Equal(PlayerStates.Dead, player.playerStates);
 	}

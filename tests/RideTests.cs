@@ -169,6 +169,24 @@ public class RideTests : SceneTest
 	}
 
 	[Fact]
+	public void BoardCollisionsThrowObstaclesAndStonesButSkipThrownEnemies()
+	{
+		StartRun();
+		player.ChangeToSkateboard();
+		var thrown = MakeEnemy(EnemyType.Wave);
+		thrown.PlayerThowHandle();
+		player.skateboard.SendMessage("OnCollisionStay2D", Contact(thrown, -1, 0));
+		Assert.True(player.usingSkateboard);
+		var rock = MakeObstacle(ObstacleType.Rock);
+		player.skateboard.SendMessage("OnCollisionEnter2D", Contact(rock, -1, 0));
+		Assert.False(rock.gameObject.activeSelf);
+		Assert.False(player.usingSkateboard);
+		player.ChangeToSkateboard();
+		player.skateboard.SendMessage("OnCollisionEnter2D", Contact(MakeEnemy(EnemyType.RollingStone), -1, 0));
+		Assert.False(player.usingSkateboard);
+	}
+
+	[Fact]
 	public void RhinoInRiverFromBelowEnds()
 	{
 		StartRun();
