@@ -51,11 +51,11 @@ public class AdMobManager : MonoBehaviour
 
 	void Awake()
 	{
-		// A duplicate is destroyed, yet the lines below still run on it, so ads are initialized
-		// again.
+		// A duplicate is destroyed and goes no further, so ads are initialized once.
 		if (Instance)
 		{
 			DestroyImmediate(gameObject);
+			return;
 		}
 		else
 		{
@@ -63,11 +63,11 @@ public class AdMobManager : MonoBehaviour
 			Instance = this;
 		}
 		MobileAds.Initialize(AppID);
-		// The ids are always set to the Android values, even on iOS builds.
-		bannerAdId = bannerAndroid;
-		interstitialAdId = interAnroid;
-		rewardVideoAdId = rewardAndroid;
-		nativeAdId = nativeAndroid;
+		bool iOS = Application.platform == RuntimePlatform.IPhonePlayer;
+		bannerAdId = iOS ? bannerIOS : bannerAndroid;
+		interstitialAdId = iOS ? interIOS : interAnroid;
+		rewardVideoAdId = iOS ? rewardIOS : rewardAndroid;
+		nativeAdId = iOS ? nativeIOS : nativeAndroid;
 
 	}
 
@@ -77,6 +77,13 @@ public class AdMobManager : MonoBehaviour
 		loadRewardVideo();
 		loadInterstitial();
 		RequestNativeAd();
+	}
+
+	// A failed load is tried again after a pause, not at once.
+	IEnumerator RetryLater(Action load)
+	{
+		yield return new WaitForSecondsRealtime(5f);
+		load();
 	}
 
 	IEnumerator RunFakeUpdate()
@@ -98,8 +105,11 @@ public class AdMobManager : MonoBehaviour
 		{
 			return;
 		}
-		// Each call makes a new BannerView, and a failed load calls this again, so it retries
-		// right away with no limit.
+		// Each call replaces the BannerView, and a failed load calls this again after a pause.
+		if (bannerView != null)
+		{
+			bannerView.Destroy();
+		}
 		bannerView = new BannerView(bannerAdId, AdSize.MediumRectangle, AdPosition.Top);
 
 		// Called when an ad request has successfully loaded.
@@ -123,8 +133,10 @@ public class AdMobManager : MonoBehaviour
 
 	public void hideBannerAd()
 	{
-		// Throws if showBannerAd has never created a banner.
-		bannerView.Hide();
+		if (bannerView != null)
+		{
+			bannerView.Hide();
+		}
 	}
 	public void HandleOnAdLoaded(object sender, EventArgs args)
 	{
@@ -133,7 +145,7 @@ public class AdMobManager : MonoBehaviour
 
 	public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
-		showBannerAd();
+		StartCoroutine(RetryLater(showBannerAd));
 	}
 
 	public void HandleOnAdOpened(object sender, EventArgs args)
@@ -158,6 +170,8 @@ public class AdMobManager : MonoBehaviour
 	{
 		if (!Modules.HaveInternet())
 			return;
+		if (interstitial != null)
+			ClearInterstitial();
 		interstitial = new InterstitialAd(interstitialAdId);
 		AdRequest request = new AdRequest.Builder().Build();
 		interstitial.LoadAd(request);
@@ -168,7 +182,7 @@ public class AdMobManager : MonoBehaviour
 		if (Modules.removeAds)
 			return;
 
-		if (interstitial.IsLoaded())
+		if (interstitial != null && interstitial.IsLoaded())
 		{
 			interstitial.Show();
 
@@ -235,13 +249,15 @@ public class AdMobManager : MonoBehaviour
 			return;
 
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
+		rewardBasedVideo.OnAdFailedToLoad -= RewardBasedVideo_OnAdFailedToLoad;
+		rewardBasedVideo.OnAdFailedToLoad += RewardBasedVideo_OnAdFailedToLoad;
 		AdRequest request = new AdRequest.Builder().Build();
 		rewardBasedVideo.LoadAd(request, rewardVideoAdId);
 		rewardLoading = true;
 	}
 	public void showRewardVideo()
 	{
-		if (rewardBasedVideo.IsLoaded())
+		if (rewardBasedVideo != null && rewardBasedVideo.IsLoaded())
 		{
 			rewardBasedVideo.Show();
 
@@ -330,7 +346,7 @@ public class AdMobManager : MonoBehaviour
 
 	public bool VideoAdLoaded()
 	{
-		return rewardBasedVideo.IsLoaded();
+		return rewardBasedVideo != null && rewardBasedVideo.IsLoaded();
 	}
 	#endregion
 
@@ -351,8 +367,7 @@ public class AdMobManager : MonoBehaviour
 	{
 		print("Native ad failed to load: " + args.Message);
 		unifiedNativeAdLoaded = false;
-		// A failed load retries right away with no delay.
-		RequestNativeAd();
+		StartCoroutine(RetryLater(RequestNativeAd));
 	}
 
 	private void HandleUnifiedNativeAdLoaded(object sender, UnifiedNativeAdEventArgs args)

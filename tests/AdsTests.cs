@@ -13,6 +13,8 @@ public class AdsTests : SceneTest
 		ads.showBannerAd();
 		Frame();
 		Assert.Equal(1, Count("[Ads] banner shown"));
+		ads.showBannerAd();
+		Assert.Equal(1, Count("[Ads] banner destroyed"));
 		ads.hideBannerAd();
 		Assert.Equal(1, Count("[Ads] banner hidden"));
 		ads.HandleOnAdOpened(null, EventArgs.Empty);
@@ -26,6 +28,7 @@ public class AdsTests : SceneTest
 		Frame();
 		ads.showBannerAd();
 		ads.RequestNativeAd();
+		ads.hideBannerAd();
 		Modules.removeAds = false;
 		Application.internetReachability = NetworkReachability.NotReachable;
 		ads.showBannerAd();
@@ -50,6 +53,32 @@ public class AdsTests : SceneTest
 		Assert.False(Modules.pauseTimeSave);
 		Assert.True(listener.enabled);
 		Assert.Equal(3, Count("[Ads] interstitial load "));
+	}
+
+	[Fact]
+	public void StartedOfflineTheFullScreenAdsLoadOnTheirFirstShow()
+	{
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Frame();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Assert.False(ads.VideoAdLoaded());
+		ads.showRewardVideo();
+		ads.showInterstitial();
+		Assert.Equal(1, Count("[Ads] rewarded video load "));
+		Assert.Equal(1, Count("[Ads] interstitial load "));
+	}
+
+	[Fact]
+	public void IOSBuildUsesTheIOSIds()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		UnityEngine.Object.DestroyImmediate(ads.gameObject);
+		var manager = new GameObject("AdMob");
+		manager.SetActive(false);
+		manager.AddComponent<AdMobManager>().bannerIOS = "ios-banner";
+		manager.SetActive(true);
+		ads.showBannerAd();
+		Assert.Equal(1, Count("[Ads] banner load ios-banner"));
 	}
 
 	void Reward(type_RewardAds type)
@@ -110,13 +139,18 @@ public class AdsWithoutIdTests : SceneTest
 	public AdsWithoutIdTests() : base("") { }
 
 	[Fact]
-	public void FailedLoadsAreRetried()
+	public void FailedLoadsAreRetriedAfterAPause()
 	{
 		Frame();
+		Frame();
 		AdMobManager.Instance.showBannerAd();
-		Frame();
-		Frame();
-		Assert.Equal(3, Count("[Ads] banner load "));
-		Assert.Equal(3, Count("[Ads] native load "));
+		AdMobManager.Instance.showRewardVideo();
+		Assert.Equal(2, Count("[Ads] rewarded video load "));
+		Step(1);
+		Assert.Equal(1, Count("[Ads] banner load "));
+		Assert.Equal(1, Count("[Ads] native load "));
+		Step(5);
+		Assert.Equal(2, Count("[Ads] banner load "));
+		Assert.Equal(2, Count("[Ads] native load "));
 	}
 }

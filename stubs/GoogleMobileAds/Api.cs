@@ -1,7 +1,8 @@
 // Stand-in for the Google Mobile Ads SDK: no ad is fetched or shown. Each call prints one log line,
 // and every result comes on a later frame, as the SDK's callbacks do: a load completes on the next
 // Engine.Step (it fails there if the ad unit id is empty), a Show opens the ad on the next Step and
-// closes it on the Step after, and a shown ad is no longer loaded.
+// closes it on the Step after, and a shown ad is no longer loaded. A destroyed ad raises no more
+// events.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -65,12 +66,17 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 		protected string adUnitId;
 		protected bool loaded;
+		protected bool destroyed;
 
 		protected void Load(string kind, Action onLoaded = null)
 		{
 			Debug.Log("[Ads] " + kind + " load " + adUnitId);
 			Engine.Later(() =>
 			{
+				if (destroyed)
+				{
+					return;
+				}
 				if (string.IsNullOrEmpty(adUnitId))
 				{
 					OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
@@ -120,6 +126,12 @@ namespace GoogleMobileAds.Api
 		{
 			Debug.Log("[Ads] banner hidden");
 		}
+
+		public void Destroy()
+		{
+			destroyed = true;
+			Debug.Log("[Ads] banner destroyed");
+		}
 	}
 
 	public class InterstitialAd : AdBase
@@ -142,6 +154,7 @@ namespace GoogleMobileAds.Api
 		public void Destroy()
 		{
 			loaded = false;
+			destroyed = true;
 			Debug.Log("[Ads] interstitial destroyed");
 		}
 	}

@@ -336,6 +336,7 @@ namespace UnityEngine
 			Time.timeScale = 1;
 			Physics2D.gravity = new Vector2(0, -9.81f);
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Application.platform = RuntimePlatform.Android;
 			PlayerPrefs.values.Clear();
 			if (System.IO.Directory.Exists(Application.persistentDataPath))
 			{

@@ -79,12 +79,20 @@ namespace UnityEngine
 		ReachableViaLocalAreaNetwork
 	}
 
+	public enum RuntimePlatform
+	{
+		Android,
+		IPhonePlayer
+	}
+
 	/// <summary>
-	/// internetReachability can be set by the host, to play a device that is offline.
+	/// internetReachability and platform can be set by the host, to play a device that is offline
+	/// or an iOS build.
 	/// </summary>
 	public static class Application
 	{
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static readonly string persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-data-" + Environment.ProcessId);
 	}
 
