@@ -886,7 +886,7 @@ public class PlayerController : MonoBehaviour
         {
             // A one-way platform below stops blocking the player layers, so the drop goes through
             // it. After 1 s the pass-through script is allowed to restore its mask.
-            var platform = hit.transform.GetComponent<PlatformEffector2D>() as PlatformEffector2D;
+            var platform = hit.transform.GetComponent<PlatformEffector2D>();
             if (platform != null)
             {
                 var pEffector = hit.transform.GetComponent<EffectorPassThrough>();
