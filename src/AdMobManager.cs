@@ -188,15 +188,15 @@ public class AdMobManager : MonoBehaviour
 
 			// The handlers are added after Show() on this instance; loadInterstitial replaces the
 			// instance, so each one is used for a single show.
-			interstitial.OnAdLoaded += new EventHandler<EventArgs>(Interstitial_OnAdLoaded);
+			interstitial.OnAdLoaded += Interstitial_OnAdLoaded;
 
-			interstitial.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>(Interstitial_OnAdFailedToLoad);
+			interstitial.OnAdFailedToLoad += Interstitial_OnAdFailedToLoad;
 
-			interstitial.OnAdOpening += new EventHandler<EventArgs>(Interstitial_OnAdOpening);
+			interstitial.OnAdOpening += Interstitial_OnAdOpening;
 
-			interstitial.OnAdClosed += new EventHandler<EventArgs>(Interstitial_OnAdClosed);
+			interstitial.OnAdClosed += Interstitial_OnAdClosed;
 
-			interstitial.OnAdLeavingApplication += new EventHandler<EventArgs>(Interstitial_OnAdLeavingApplication);
+			interstitial.OnAdLeavingApplication += Interstitial_OnAdLeavingApplication;
 		}
 		else
 		{
@@ -264,19 +264,19 @@ public class AdMobManager : MonoBehaviour
 			// Unsubscribing first keeps RewardBasedVideoAd.Instance, a shared object, from
 			// stacking duplicate handlers over repeated shows.
 			rewardBasedVideo.OnAdRewarded -= RewardBasedVideo_OnAdRewarded;
-			rewardBasedVideo.OnAdRewarded += new EventHandler<Reward>(RewardBasedVideo_OnAdRewarded);
+			rewardBasedVideo.OnAdRewarded += RewardBasedVideo_OnAdRewarded;
 
 			rewardBasedVideo.OnAdOpening -= RewardBasedVideo_OnAdOpening;
-			rewardBasedVideo.OnAdOpening += new EventHandler<EventArgs>(RewardBasedVideo_OnAdOpening);
+			rewardBasedVideo.OnAdOpening += RewardBasedVideo_OnAdOpening;
 
 			rewardBasedVideo.OnAdClosed -= RewardBasedVideo_OnAdClosed;
-			rewardBasedVideo.OnAdClosed += new EventHandler<EventArgs>(RewardBasedVideo_OnAdClosed);
+			rewardBasedVideo.OnAdClosed += RewardBasedVideo_OnAdClosed;
 
 			rewardBasedVideo.OnAdFailedToLoad -= RewardBasedVideo_OnAdFailedToLoad;
-			rewardBasedVideo.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>(RewardBasedVideo_OnAdFailedToLoad);
+			rewardBasedVideo.OnAdFailedToLoad += RewardBasedVideo_OnAdFailedToLoad;
 
 			rewardBasedVideo.OnAdLoaded -= RewardBasedVideo_OnAdLoaded;
-			rewardBasedVideo.OnAdLoaded += new EventHandler<EventArgs>(RewardBasedVideo_OnAdLoaded);
+			rewardBasedVideo.OnAdLoaded += RewardBasedVideo_OnAdLoaded;
 
 
 		}
@@ -311,8 +311,6 @@ public class AdMobManager : MonoBehaviour
 
 	void RewardBasedVideo_OnAdRewarded(object sender, Reward e)
 	{
-		string type = e.Type;
-		double amount = e.Amount;
 		rewardLoading = false;
 		// What the reward grants depends on Modules.typeRewardVideo, which the caller sets before
 		// showing the video.

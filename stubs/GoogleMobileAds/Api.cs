@@ -45,8 +45,6 @@ namespace GoogleMobileAds.Api
 
 	public class Reward : EventArgs
 	{
-		public string Type;
-		public double Amount;
 	}
 
 	public class UnifiedNativeAdEventArgs : EventArgs
@@ -177,7 +175,7 @@ namespace GoogleMobileAds.Api
 
 		public void Show()
 		{
-			Show("rewarded video", () => OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 }));
+			Show("rewarded video", () => OnAdRewarded?.Invoke(this, new Reward()));
 		}
 	}
 
